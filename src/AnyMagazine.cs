@@ -1,0 +1,17 @@
+using HarmonyLib;
+using MelonLoader;
+using UnityEngine;
+
+namespace AnyMagazine
+{
+    public class AnyMagazine : MelonMod
+    {
+        /// <summary>
+        /// Settings and the menu are set up once, when the mod loads.
+        /// </summary>
+        public override void OnInitializeMelon()
+        {
+            Prefs.Initialize();
+        }
+    }
+}

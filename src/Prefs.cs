@@ -1,0 +1,59 @@
+using MelonLoader;
+using UnityEngine;
+using BoneLib;
+
+namespace AnyMagazine
+{
+    /// <summary>
+    /// Each setter writes to the config file straight away, so a toggle in the menu lasts across
+    /// sessions.
+    /// </summary>
+    public static class Prefs
+    {
+        public static MelonPreferences_Category instance;
+        static MelonPreferences_Entry<bool> _Enabled;
+        static MelonPreferences_Entry<bool> _HoldThumbstick;
+        static MelonPreferences_Entry<bool> _ApplyMagazine;
+        static MelonPreferences_Entry<bool> _ApplyCartridge;
+
+        public static bool Enabled { get { return _Enabled.Value; } set { _Enabled.Value = value; instance.SaveToFile(false); } }
+        public static bool HoldThumbstick { get { return _HoldThumbstick.Value; } set { _HoldThumbstick.Value = value; instance.SaveToFile(false); } }
+        public static bool ApplyMagazine { get { return _ApplyMagazine.Value; } set { _ApplyMagazine.Value = value; instance.SaveToFile(false); } }
+        public static bool ApplyCartridge { get { return _ApplyCartridge.Value; } set { _ApplyCartridge.Value = value; instance.SaveToFile(false); } }
+
+        /// <summary>
+        /// Must run before any patch reads a property, since the entries are null until they are
+        /// created here.
+        /// </summary>
+        public static void Initialize()
+        {
+            instance = MelonPreferences.CreateCategory("AnyMagazine");
+            _Enabled = instance.CreateEntry("Enabled", true);
+            _HoldThumbstick = instance.CreateEntry("HoldThumbstick", true);
+            _ApplyMagazine = instance.CreateEntry("ApplyMagazine", true);
+            _ApplyCartridge = instance.CreateEntry("ApplyCartridge", true);
+            // Saving right after the entries are created writes the default values when the file
+            // has none.
+            instance.SaveToFile(false);
+
+            // BoneLib's menu is optional; if it fails to build, only the menu is skipped and the
+            // settings still load.
+            try {
+                CreateBoneMenu();
+            } catch (System.Exception) {
+                MelonLogger.Msg("BoneMenu Not Detected!");
+            }
+        }
+
+        public static void CreateBoneMenu()
+        {
+            var categories = BoneLib.BoneMenu.MenuManager.CreateCategory("AnyMagazine", Color.white);
+            // Each element starts from the current setting, and each callback goes through the
+            // setter, which saves the file.
+            categories.CreateBoolElement("Mod Enabled", Color.white, Enabled, delegate(bool v) { Enabled = v; });
+            categories.CreateBoolElement("Hold Thumbstick To Apply", Color.white, HoldThumbstick, delegate(bool v) { HoldThumbstick = v; });
+            categories.CreateBoolElement("Apply Magazine", Color.white, ApplyMagazine, delegate(bool v) { ApplyMagazine = v; });
+            categories.CreateBoolElement("Apply Cartridge", Color.white, ApplyCartridge, delegate(bool v) { ApplyCartridge = v; });
+        }
+    }
+}
