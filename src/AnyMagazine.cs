@@ -1,6 +1,9 @@
 using HarmonyLib;
 using MelonLoader;
 using UnityEngine;
+using AnyMagazine;
+
+[assembly: MelonInfo(typeof(AnyMagazine.AnyMagazine), BuildInfo.Name, BuildInfo.Version, BuildInfo.Author, BuildInfo.DownloadLink)]
 
 namespace AnyMagazine
 {
