@@ -14,13 +14,11 @@ namespace AnyMagazine
     public static class AmmoSocketOnPlugEnterPatch
     {
         /// <summary>
-        /// Holds a single value shared by all sockets, so it stays correct only while Prefix and
-        /// Postfix run in pairs for one socket at a time.
+        /// Saves the socket's platform in this call's own __state, which Postfix puts back.
         /// </summary>
-        private static string _prevplatform = "";
-
-        static void Prefix(SLZ.Interaction.AmmoSocket __instance, SLZ.Interaction.Plug plug)
+        static void Prefix(SLZ.Interaction.AmmoSocket __instance, SLZ.Interaction.Plug plug, out string __state)
         {
+            __state = null;
             if (!Prefs.Enabled)
                 return;
 
@@ -29,19 +27,16 @@ namespace AnyMagazine
             {
                 // The socket briefly takes the magazine's platform so the platform check inside
                 // OnPlugEnter accepts it.
-                _prevplatform = __instance.platform;
+                __state = __instance.platform;
                 __instance.platform = ammoplug.magazine.magazineState.magazineData.platform;
             }
         }
 
-        static void Postfix(SLZ.Interaction.AmmoSocket __instance, SLZ.Interaction.Plug plug)
+        static void Postfix(SLZ.Interaction.AmmoSocket __instance, SLZ.Interaction.Plug plug, string __state)
         {
-            if (!Prefs.Enabled)
-                return;
-
-            // If Enabled changes between Prefix and Postfix, the saved platform is not restored or
-            // is taken from an older call.
-            __instance.platform = _prevplatform;
+            // Only a platform that this call's Prefix saved is put back.
+            if (__state != null)
+                __instance.platform = __state;
         }
     }
 }

@@ -93,6 +93,14 @@ public class AnyMagazineTests
     }
 
     [Fact]
+    public void MagazineWithoutStateLeavesTheSocketsOwnPlatform()
+    {
+        socket.platform = "rifle";
+        Insert(null);
+        Assert.Equal("rifle", socket.platform);
+    }
+
+    [Fact]
     public void InsertedMagazineBecomesTheGunsDefaultAndTheReceiverOffersItsCartridge()
     {
         var state = Rifle();
