@@ -38,8 +38,9 @@ void Insert(string platform, string cartridge)
     var plug = new AmmoPlug { host = host, magazine = new Magazine { grip = new Grip { name = platform + " grip" }, magazineState = state } };
     plug.Awake();
     socket.OnPlugEnter(plug);
-    if (plug._lastSocket == socket)
+    bool accepted = plug._lastSocket == socket;
+    if (accepted)
         plug.OnPlugInsertComplete();
-    Console.WriteLine($"{platform} magazine {(plug._lastSocket == socket ? "accepted" : "refused")}; socket platform: {socket.platform}");
+    Console.WriteLine($"{platform} magazine {(accepted ? "accepted" : "refused")}; socket platform: {socket.platform}");
     Console.WriteLine($"  gun defaults: {gun.defaultMagazine?.name}, {gun.defaultCartridge?.name}; receiver offers: {gun._AmmoInventory.ammoReceiver.cartridge?.name}; proxy grip: {plug.proxyGrip?.name}");
 }

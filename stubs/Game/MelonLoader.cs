@@ -64,7 +64,7 @@ namespace MelonLoader
         public void SaveToFile(bool printmsg = true)
         {
             entries.ForEach(save => save());
-            Directory.CreateDirectory("UserData");
+            Directory.CreateDirectory(Path.GetDirectoryName(MelonPreferences.FilePath));
             File.WriteAllText(MelonPreferences.FilePath, document.SerializedValue);
         }
     }
