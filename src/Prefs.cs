@@ -47,13 +47,13 @@ namespace AnyMagazine
 
         public static void CreateBoneMenu()
         {
-            var categories = BoneLib.BoneMenu.MenuManager.CreateCategory("AnyMagazine", Color.white);
+            var menuCategory = BoneLib.BoneMenu.MenuManager.CreateCategory("AnyMagazine", Color.white);
             // Each element starts from the current setting, and each callback goes through the
             // setter, which saves the file.
-            categories.CreateBoolElement("Mod Enabled", Color.white, Enabled, delegate(bool v) { Enabled = v; });
-            categories.CreateBoolElement("Hold Thumbstick To Apply", Color.white, HoldThumbstick, delegate(bool v) { HoldThumbstick = v; });
-            categories.CreateBoolElement("Apply Magazine", Color.white, ApplyMagazine, delegate(bool v) { ApplyMagazine = v; });
-            categories.CreateBoolElement("Apply Cartridge", Color.white, ApplyCartridge, delegate(bool v) { ApplyCartridge = v; });
+            menuCategory.CreateBoolElement("Mod Enabled", Color.white, Enabled, delegate(bool v) { Enabled = v; });
+            menuCategory.CreateBoolElement("Hold Thumbstick To Apply", Color.white, HoldThumbstick, delegate(bool v) { HoldThumbstick = v; });
+            menuCategory.CreateBoolElement("Apply Magazine", Color.white, ApplyMagazine, delegate(bool v) { ApplyMagazine = v; });
+            menuCategory.CreateBoolElement("Apply Cartridge", Color.white, ApplyCartridge, delegate(bool v) { ApplyCartridge = v; });
         }
     }
 }
