@@ -10,16 +10,16 @@ namespace AnyMagazine
     /// </summary>
     public static class Prefs
     {
-        public static MelonPreferences_Category instance;
+        public static MelonPreferences_Category category;
         static MelonPreferences_Entry<bool> _Enabled;
         static MelonPreferences_Entry<bool> _HoldThumbstick;
         static MelonPreferences_Entry<bool> _ApplyMagazine;
         static MelonPreferences_Entry<bool> _ApplyCartridge;
 
-        public static bool Enabled { get { return _Enabled.Value; } set { _Enabled.Value = value; instance.SaveToFile(false); } }
-        public static bool HoldThumbstick { get { return _HoldThumbstick.Value; } set { _HoldThumbstick.Value = value; instance.SaveToFile(false); } }
-        public static bool ApplyMagazine { get { return _ApplyMagazine.Value; } set { _ApplyMagazine.Value = value; instance.SaveToFile(false); } }
-        public static bool ApplyCartridge { get { return _ApplyCartridge.Value; } set { _ApplyCartridge.Value = value; instance.SaveToFile(false); } }
+        public static bool Enabled { get { return _Enabled.Value; } set { _Enabled.Value = value; category.SaveToFile(false); } }
+        public static bool HoldThumbstick { get { return _HoldThumbstick.Value; } set { _HoldThumbstick.Value = value; category.SaveToFile(false); } }
+        public static bool ApplyMagazine { get { return _ApplyMagazine.Value; } set { _ApplyMagazine.Value = value; category.SaveToFile(false); } }
+        public static bool ApplyCartridge { get { return _ApplyCartridge.Value; } set { _ApplyCartridge.Value = value; category.SaveToFile(false); } }
 
         /// <summary>
         /// Must run before any patch reads a property, since the entries are null until they are
@@ -27,14 +27,14 @@ namespace AnyMagazine
         /// </summary>
         public static void Initialize()
         {
-            instance = MelonPreferences.CreateCategory("AnyMagazine");
-            _Enabled = instance.CreateEntry("Enabled", true);
-            _HoldThumbstick = instance.CreateEntry("HoldThumbstick", true);
-            _ApplyMagazine = instance.CreateEntry("ApplyMagazine", true);
-            _ApplyCartridge = instance.CreateEntry("ApplyCartridge", true);
+            category = MelonPreferences.CreateCategory("AnyMagazine");
+            _Enabled = category.CreateEntry("Enabled", true);
+            _HoldThumbstick = category.CreateEntry("HoldThumbstick", true);
+            _ApplyMagazine = category.CreateEntry("ApplyMagazine", true);
+            _ApplyCartridge = category.CreateEntry("ApplyCartridge", true);
             // Saving right after the entries are created writes the default values when the file
             // has none.
-            instance.SaveToFile(false);
+            category.SaveToFile(false);
 
             // BoneLib's menu is optional; if it fails to build, only the menu is skipped and the
             // settings still load.
